@@ -22,7 +22,6 @@ namespace Example
         public readonly GameObject eventSystem = new GameObject();
         public readonly GameObject seizureWarning = new GameObject();
         public readonly GameObject seizureWarningContinue = new GameObject();
-        public readonly GameObject loader = new GameObject();
         private GameObject options;
         #endregion
 
@@ -37,6 +36,7 @@ namespace Example
             Screen.resolutions = new[] { new Resolution { width = 1920, height = 1080 } };
 
             seizureWarningContinue.SetActive(false);
+            var loader = new GameObject();
             var sceneLoader = loader.AddComponent<SceneLoader>();
             loader.AddComponent<PlayerPreferencesSaver>();
 

@@ -112,7 +112,7 @@ namespace UnityEngine
     public static class EngineLoop
     {
         // game time a frame takes at a time scale of 1
-        public const float frameTime = 1f / 60f;
+        private const float frameTime = 1f / 60f;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> starting = new List<MonoBehaviour>();
