@@ -201,6 +201,11 @@ namespace Tests
 
             Assert.Equal(expected, Snapshot());
             Assert.Equal(1, resets);
+
+            // a file that can't be read leaves the save as it was
+            Assert.Throws<FileNotFoundException>(() => SaveStateFileIOStreamer.ImportSaveStateFromPath(path));
+            PlayerPreferences.Load();
+            Assert.Equal(expected, Snapshot());
         }
         #endregion
 

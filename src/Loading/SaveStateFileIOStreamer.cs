@@ -13,13 +13,13 @@ namespace Core.Loading
         // replaces current save state with contents of file
         public static void ImportSaveStateFromPath(string fullPath)
         {
+            var streamReader = File.ReadAllText(fullPath);
+
             // wipe save state in playerprefs
             PlayerPreferences.Clear();
 
             // set correct last played version
             PlayerPreferences.lastPlayedVersion = Application.version;
-
-            var streamReader = File.ReadAllText(fullPath);
 
             // chop string into substrings between ';'
             var substrings = streamReader.Split(';');
