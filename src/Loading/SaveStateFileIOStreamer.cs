@@ -13,7 +13,7 @@ namespace Core.Loading
         // replaces current save state with contents of file
         public static void ImportSaveStateFromPath(string fullPath)
         {
-            var streamReader = File.ReadAllText(fullPath);
+            var fileText = File.ReadAllText(fullPath);
 
             // wipe save state in playerprefs
             PlayerPreferences.Clear();
@@ -22,7 +22,7 @@ namespace Core.Loading
             PlayerPreferences.lastPlayedVersion = Application.version;
 
             // chop string into substrings between ';'
-            var substrings = streamReader.Split(';');
+            var substrings = fileText.Split(';');
 
             // iterate over substrings
             // skip last because last char is ';'
@@ -33,10 +33,10 @@ namespace Core.Loading
                 // this is the value part of the data (the right hand side of the expression)
                 var valueString = keyData[1];
                 // split off type data
-                var ltype = keyData[0].Split(':');
+                var nameAndType = keyData[0].Split(':');
                 // determine data type
-                var nameString = ltype[0];
-                var typeString = ltype[1];
+                var nameString = nameAndType[0];
+                var typeString = nameAndType[1];
                 
                 Debug.Log(nameString + ": " + typeString + " = " + valueString);
 
