@@ -72,9 +72,7 @@ namespace Core.Loading
         // located at the given full path.
         public static void ExportSaveStateToPath(string fullPath)
         {
-            var writer = new StreamWriter(fullPath);
-
-            using (writer)
+            using (var writer = new StreamWriter(fullPath))
             {
                 void WriteBool(string name, bool value) => writer.Write($"{name}:bool={value};");
                 void WriteInt(string name, int value) => writer.Write($"{name}:int={value};");

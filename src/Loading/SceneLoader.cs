@@ -149,8 +149,7 @@ namespace Core.Loading
             // if scene is already loaded, unload it first to prevent collision
             if (hasHandle)
             {
-                var test = currentHandle;
-                if (test.IsValid())
+                if (currentHandle.IsValid())
                     UnloadScene(currentHandle);
             }
             
