@@ -73,11 +73,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         internal Action<AsyncOperationHandle<TObject>> completed;
     }
 
-    // named by SceneLoader's using alias
-    public struct AsyncOperationHandle
-    {
-    }
-
     public struct AsyncOperationHandle<TObject>
     {
         internal readonly Operation<TObject> operation;

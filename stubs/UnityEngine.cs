@@ -246,10 +246,5 @@ namespace UnityEngine
     {
         public static float Clamp01(float value) => Math.Clamp(value, 0f, 1f);
     }
-
-    // named by SceneLoader's using alias; nothing of it is called
-    public static class Random
-    {
-    }
     #endregion
 }

@@ -1,5 +1,5 @@
-using System;
 using System.Collections;
+using System.Collections.Generic;
 using Core.Messaging;
 using Core.Messaging.UI;
 using Core.Settings;
@@ -9,8 +9,6 @@ using UnityEngine.Localization.Settings;
 using UnityEngine.ResourceManagement.AsyncOperations;
 using UnityEngine.ResourceManagement.ResourceProviders;
 using UnityEngine.SceneManagement;
-using AsyncOperationHandle = UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationHandle;
-using Random = UnityEngine.Random;
 
 namespace Core.Loading
 {
@@ -21,13 +19,13 @@ namespace Core.Loading
         [SerializeField] private AssetReference persistent;
         [SerializeField] private AssetReference titleScreen;
         [SerializeField] private AssetReference menu;
-        [SerializeField] private System.Collections.Generic.List<AssetReference> levels;
-        [SerializeField] private System.Collections.Generic.List<AssetReference> devScenes;
+        [SerializeField] private List<AssetReference> levels;
+        [SerializeField] private List<AssetReference> devScenes;
         [SerializeField] private GameObject eventSystem;
         [SerializeField] private GameObject seizureWarning;
         [SerializeField] private GameObject seizureWarningContinue;
         [Header("Side Missions")]
-        [SerializeField] private System.Collections.Generic.List<AssetReference> sideMissions;
+        [SerializeField] private List<AssetReference> sideMissions;
         #endregion
 
         #region fields and properties
