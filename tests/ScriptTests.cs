@@ -17,10 +17,10 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    // one test a job of the game's scripts, then the rules they rest on
-    public class JobTests : GameTest
+    // a test for each thing the game's scripts do, then the rules they rest on
+    public class ScriptTests : GameTest
     {
-        #region jobs
+        #region scripts
         [Fact]
         public void BootAppliesTheSaveStateAndLoadsTheMenuPastTheWarning()
         {
